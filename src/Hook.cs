@@ -12,7 +12,7 @@ public class Hook : MonoBehaviour
     public Vector2 movment;
 
     public bool isHold = false;
-    bool catchingFish = false;
+    public bool catchingFish = false;
     public GameObject fishOnHook;
 
     public Text score;

@@ -34,6 +34,7 @@ public class shark : MonoBehaviour
 
             Destroy(gameObject);
             hook.fishOnHook.SetActive(false);
+            hook.catchingFish = false;
         }
     }
     // Update is called once per frame
