@@ -213,8 +213,7 @@ namespace UnityEngine
                 routines.Add((routine, Time.time + ((routine.Current as WaitForSeconds)?.seconds ?? 0)));
         }
 
-        static List<MonoBehaviour> Scripts() =>
-            objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+        static List<MonoBehaviour> Scripts() => Object.FindObjectsOfType<MonoBehaviour>().ToList();
 
         static void Send(Component target, string message, params object[] args) =>
             target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
