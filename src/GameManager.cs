@@ -58,6 +58,7 @@ public class GameManager : MonoBehaviour
     }
     public void Play()
     {
+        isStarted = true;
         score = 0;
         scoreText.text = "Score" + score.ToString();
         playButton.SetActive(false);

@@ -33,6 +33,7 @@ public class Hook : MonoBehaviour
     protected float zr;
 
     string[] data;
+    readonly object reading = new object();
 
 
     // Start is called before the first frame update
@@ -47,16 +48,19 @@ public class Hook : MonoBehaviour
         // fewer fields or a non-number throws inside the handler.
         ws.OnMessage += (sender, e) =>
         {
-            data = e.Data.Split(',');
-            f1 = int.Parse(data[0].Trim(']', '"', '['));
-            f2 = int.Parse(data[1].Trim(']', '"', '['));
-            f3 = int.Parse(data[2].Trim(']', '"', '['));
-            f4 = int.Parse(data[3].Trim(']', '"', '['));
-            f5 = int.Parse(data[4].Trim(']', '"', '['));
-            // Invariant culture keeps a dot as the decimal mark whatever the system locale.
-            zr = float.Parse(data[5].Trim(']', '"', '['), CultureInfo.InvariantCulture);
-            yr = float.Parse(data[6].Trim(']', '"', '['), CultureInfo.InvariantCulture);
-            xr = float.Parse(data[7].Trim(']', '"', '['), CultureInfo.InvariantCulture);
+            lock (reading)
+            {
+                data = e.Data.Split(',');
+                f1 = int.Parse(data[0].Trim(']', '"', '['));
+                f2 = int.Parse(data[1].Trim(']', '"', '['));
+                f3 = int.Parse(data[2].Trim(']', '"', '['));
+                f4 = int.Parse(data[3].Trim(']', '"', '['));
+                f5 = int.Parse(data[4].Trim(']', '"', '['));
+                // Invariant culture keeps a dot as the decimal mark whatever the system locale.
+                zr = float.Parse(data[5].Trim(']', '"', '['), CultureInfo.InvariantCulture);
+                yr = float.Parse(data[6].Trim(']', '"', '['), CultureInfo.InvariantCulture);
+                xr = float.Parse(data[7].Trim(']', '"', '['), CultureInfo.InvariantCulture);
+            }
             Debug.Log(xr + " " + yr + " " + zr);
         };
       
@@ -65,7 +69,8 @@ public class Hook : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        int sum = f1 + f2 + f3 + f4 + f5;
+        int sum;
+        lock (reading) sum = f1 + f2 + f3 + f4 + f5;
         // Speed is zero at a sum of 250 and grows with distance from it; a sum of 300 gives 1.3, a
         // sum of 200 gives -1.3.
         moveSpeed = 0.026f*(sum-250);

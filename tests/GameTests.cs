@@ -158,6 +158,11 @@ public class GameTests
         var next = Put(FishPrefab, At(Hook));
         Run(0.1f);
         Assert.False(Alive(next));
+        // Space mid-round after the Play button keeps the round going.
+        manager.IncreaseScore();
+        Input.Press(KeyCode.Space);
+        Engine.Frame(Step);
+        Assert.Equal("Score1", manager.scoreText.text);
     }
 
     [Fact]
