@@ -46,7 +46,6 @@ public class GameManager : MonoBehaviour
         // never resets the score.
         if (Input.GetKeyDown(KeyCode.Space) && isStarted == false)
         {
-            isStarted = true;
             Play();
            
         }
